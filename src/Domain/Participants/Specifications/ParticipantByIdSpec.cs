@@ -1,0 +1,27 @@
+using Ardalis.Specification;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace dalrimex.Participant.Core.Domain.Participants.Specifications
+{
+    /// <summary>
+    /// Specification class for Participant entity selection by Id.
+    /// </summary>
+    public class ParticipantByIdSpec : Specification<IParticipant>
+    {
+        /// <summary>
+        /// Constructor defining only one Id to be selected.
+        /// </summary>
+        /// <param name="id">Id to be selected</param>
+        public ParticipantByIdSpec(Guid id)
+            => Query.Where(x => x.Id == id);
+
+        /// <summary>
+        /// Constructor defining a collection of Ids to be selected.
+        /// </summary>
+        /// <param name="ids">Collection of Ids to be selected</param>
+        public ParticipantByIdSpec(IEnumerable<Guid> ids)
+            => Query.Where(x => ids.Contains(x.Id));
+    }
+}

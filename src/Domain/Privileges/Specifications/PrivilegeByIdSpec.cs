@@ -1,0 +1,27 @@
+using Ardalis.Specification;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace dalrimex.Participant.Core.Domain.Privileges.Specifications
+{
+    /// <summary>
+    /// Specification class for Privilege entity selection by Id.
+    /// </summary>
+    public class PrivilegeByIdSpec : Specification<IPrivilege>
+    {
+        /// <summary>
+        /// Constructor defining only one Id to be selected.
+        /// </summary>
+        /// <param name="id">Id to be selected</param>
+        public PrivilegeByIdSpec(Guid id)
+            => Query.Where(x => x.Id == id);
+
+        /// <summary>
+        /// Constructor defining a collection of Ids to be selected.
+        /// </summary>
+        /// <param name="ids">Collection of Ids to be selected</param>
+        public PrivilegeByIdSpec(IEnumerable<Guid> ids)
+            => Query.Where(x => ids.Contains(x.Id));
+    }
+}

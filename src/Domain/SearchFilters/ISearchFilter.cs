@@ -1,0 +1,13 @@
+namespace dalrimex.Participant.Core.Domain.SearchFilters;
+
+public interface ISearchFilter
+{
+    Guid Id { get; set; }
+    /// <summary>
+    /// Not part of the unique Scope and Name index.
+    /// </summary>
+    Guid EventId { get; set; }
+    SearchFilterScope Scope { get; set; }
+    string Name { get; set; }
+    string Value { get; set; }
+}
