@@ -33,7 +33,7 @@ public abstract class ContactConfiguration<TContact> : ContactConfiguration, IEn
         // hyphen, and rejects empty keys.
         builder
             .ToTable(Table.Name, Table.Schema,
-                        t => t.HasCheckConstraint("chk_contact_key", "key ~ '^[a-zA-Z0-9_\\-]+$'"));
+                        t => t.HasCheckConstraint("chk_contact_key", "\"Key\" ~ '^[a-zA-Z0-9_\\-]+$'"));
 
         ConfigureEntity(builder);
     }

@@ -18,7 +18,7 @@ public abstract class ParticipantConfiguration<TParticipant> : ParticipantConfig
         // digits, underscore or dash. PostgreSQL lets a NULL through a CHECK, so a participant
         // without a key still saves.
         builder.ToTable(Table.Name, Table.Schema, t => t
-        .HasCheckConstraint("chk_participant_key", "key ~ '^[a-zA-Z0-9_\\-]+$'"));
+        .HasCheckConstraint("chk_participant_key", "\"Key\" ~ '^[a-zA-Z0-9_\\-]+$'"));
         // Table mapping stays in Configure, so an override can replace it and still reuse the
         // shared column mapping.
         ConfigureEntity(builder);

@@ -33,7 +33,7 @@ namespace dalrimex.Participant.Core.Persistence
         public virtual void Configure(EntityTypeBuilder<TPrivilege> builder)
         {
             // Tables and SubTypes
-            builder.ToTable(Table.Name, Table.Schema, t => t.HasCheckConstraint("chk_privilege_key", @"key ~ '^[a-zA-Z0-9_\-]+$'"));
+            builder.ToTable(Table.Name, Table.Schema, t => t.HasCheckConstraint("chk_privilege_key", @"""Key"" ~ '^[a-zA-Z0-9_\-]+$'"));
 
             // Runs after the table and key check constraint are set, so a subclass overriding
             // Configure can reuse the keys, indexes and columns without repeating the table

@@ -1,10 +1,7 @@
 using dalrimex.Core;
-using dalrimex.Core.Repositories;
-using dalrimex.Participant.Core.Domain.EventParts;
-using dalrimex.Participant.Core.Domain.Privilege;
-using dalrimex.Participant.Core.Domain.Privilege.Specifications;
+using dalrimex.Participant.Core.Domain.Privileges;
+using dalrimex.Participant.Core.Domain.Privileges.Specifications;
 using dalrimex.Participant.Core.Domain.PrivilegeBenefitValues;
-using dalrimex.Role.Core.Repositories;
 using System.Text.RegularExpressions;
 
 namespace dalrimex.Participant.Core.Persistence

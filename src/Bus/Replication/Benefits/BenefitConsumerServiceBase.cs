@@ -53,7 +53,7 @@ public class BenefitConsumerServiceBase<TBenefit>(DbContext dbContext, IMapper m
     /// <summary>
     /// Adds new benefits or updates the attributes of the existing ones.
     /// </summary>
-    public virtual async Task<(IEnumerable<IBenefit>? AddedEntities, IEnumerable<IBenefit>? UpdatedEntities)> AddOrUpdateRangeAsync<TMessage, TData>(
+    public virtual async Task<(IEnumerable<IBenefit> feedback, IEnumerable<IBenefit> failedMessages)> AddOrUpdateRangeAsync<TMessage, TData>(
         TMessage message, CancellationToken cancellationToken)
         where TMessage : IDataMessage<TData> where TData : IBenefit
     {

@@ -2,7 +2,6 @@ using AutoMapper;
 using dalrimex.Bus.Contracts;
 using dalrimex.Participant.Core.Domain.Contacts;
 using dalrimex.Participant.Core.Domain.Contacts.Specifications;
-using dalrimex.Participant.Core.Infrastructure.Data;
 using Microsoft.EntityFrameworkCore;
 using System.Linq.Expressions;
 using Ardalis.Specification.EntityFrameworkCore;
@@ -47,7 +46,7 @@ public class ContactConsumerServiceBase<TContact> : IContactConsumerService
         return entityToUpdate;
     }
 
-    public virtual async Task<(IEnumerable<IContact> added, IEnumerable<IContact> updated)> AddOrUpdateRangeAsync<TMessage, TData>(TMessage message, CancellationToken cancellationToken)
+    public virtual async Task<(IEnumerable<IContact> feedback, IEnumerable<IContact> failedMessages)> AddOrUpdateRangeAsync<TMessage, TData>(TMessage message, CancellationToken cancellationToken)
         where TMessage : IDataMessage<TData>
         where TData : IContact
     {

@@ -1,5 +1,4 @@
 using MassTransit;
-using dalrimex.Bus.EIP.MessageRouter;
 using dalrimex.Bus.Replication;
 using dalrimex.Bus.Saga.Services;
 using dalrimex.Participant.Core.Domain.Contacts;

@@ -46,7 +46,7 @@ public class ParticipantConsumerServiceBase<TParticipant> : IParticipantConsumer
         return dbParticipant;
     }
 
-    public virtual async Task<(IEnumerable<IParticipant>? insertedParticipants, IEnumerable<IParticipant> updatedParticipants)> AddOrUpdateRangeAsync<TMessage, TData>(TMessage message, CancellationToken cancellationToken)
+    public virtual async Task<(IEnumerable<IParticipant> feedback, IEnumerable<IParticipant> failedMessages)> AddOrUpdateRangeAsync<TMessage, TData>(TMessage message, CancellationToken cancellationToken)
         where TMessage : IDataMessage<TData>
         where TData : IParticipant
     {

@@ -41,7 +41,7 @@ public class PrivilegeConsumerServiceBase<TPrivilege>
         return dbEntity;
     }
 
-    public virtual async Task<(IEnumerable<IPrivilege> failure, IEnumerable<IPrivilege> success)> AddOrUpdateRangeAsync<TMessage, TData>(
+    public virtual async Task<(IEnumerable<IPrivilege> feedback, IEnumerable<IPrivilege> failedMessages)> AddOrUpdateRangeAsync<TMessage, TData>(
         TMessage message, 
         CancellationToken cancellationToken)
         where TMessage : IDataMessage<TData>
