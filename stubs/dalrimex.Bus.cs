@@ -27,10 +27,12 @@ namespace dalrimex.Bus.Replication
     /// <summary>
     /// A MassTransit consumer whose work returns a result: Consume of the bus runs the typed Consume.
     /// </summary>
-    public abstract class MessageConsumerBase<TMessage, TResult>(SagaBusContext sagaBusContext) : IConsumer<TMessage>
+    public abstract class MessageConsumerBase<TMessage, TResult> : IConsumer<TMessage>
         where TMessage : class
     {
-        protected readonly SagaBusContext SagaBusContext = sagaBusContext;
+        protected MessageConsumerBase(SagaBusContext sagaBusContext)
+        {
+        }
 
         Task IConsumer<TMessage>.Consume(ConsumeContext<TMessage> context) => Consume(context);
 
