@@ -24,7 +24,7 @@ public static class Wiring
     {
         var dataSourceBuilder = new NpgsqlDataSourceBuilder(connectionString);
         dataSourceBuilder.RegisterRegistrationEnums();
-        services.AddSingleton(dataSourceBuilder.Build());
+        services.AddSingleton(_ => dataSourceBuilder.Build());
         services.AddDbContext<RegistrationDbContext>((sp, options) =>
             options.UseNpgsql(sp.GetRequiredService<NpgsqlDataSource>(), npgsql => npgsql.MapRegistrationEnums()));
         services.AddScoped<DbContext>(sp => sp.GetRequiredService<RegistrationDbContext>());
