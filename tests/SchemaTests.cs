@@ -28,6 +28,9 @@ public class SchemaTests
         Assert.Null(await SaveAsync(service, benefit));
         Assert.NotEqual(Guid.Empty, benefit.Id);
         Assert.Equal("23505", await SaveAsync(service, new Benefit { EventId = eventId, Name = "Lunch" }));
+        Assert.Null(await SaveAsync(service, new SearchFilter { EventId = eventId, Name = "Mine" }));
+        Assert.Null(await SaveAsync(service, new SearchFilter { EventId = Guid.NewGuid(), Name = "Mine" }));
+        Assert.Equal("23505", await SaveAsync(service, new SearchFilter { EventId = eventId, Name = "Mine" }));
         Assert.Equal("23514", await SaveAsync(service, new Contact { OperationId = eventId, Key = "a b" }));
         Assert.Equal("23514", await SaveAsync(service, new Participant { EventId = eventId, Key = "a b" }));
         Assert.Equal("23514", await SaveAsync(service, new Privilege { EventId = eventId, Name = "Guest", Key = "a b" }));

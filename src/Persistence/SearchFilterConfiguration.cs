@@ -35,9 +35,8 @@ public abstract class SearchFilterConfiguration<TSearchFilter> : IEntityTypeConf
     protected void ConfigureEntity(EntityTypeBuilder<TSearchFilter> builder)
     {
         builder.HasKey(t => t.Id);
-        // EventId is not in this unique index, so a filter name can exist only once per scope
-        // across all events.
-        builder.HasIndex(t => new { Scope = t.Scope, Name = t.Name }).IsUnique();
+        // A filter name can exist only once per scope within an event.
+        builder.HasIndex(t => new { EventId = t.EventId, Scope = t.Scope, Name = t.Name }).IsUnique();
 
         // The database fills the Id through uuid_generate_v4, which needs the uuid-ossp extension.
         builder.Property(t => t.Id)

@@ -4,7 +4,7 @@ public interface ISearchFilter
 {
     Guid Id { get; set; }
     /// <summary>
-    /// Not part of the unique Scope and Name index.
+    /// Part of the unique EventId, Scope and Name index.
     /// </summary>
     Guid EventId { get; set; }
     SearchFilterScope Scope { get; set; }
