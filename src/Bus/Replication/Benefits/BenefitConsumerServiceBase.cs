@@ -36,9 +36,8 @@ public class BenefitConsumerServiceBase<TBenefit>(DbContext dbContext, IMapper m
 
         if (entity is null)
         {
-            var typedEntity = Mapper.Map<TBenefit>(message);
-            await DbContext.AddAsync(typedEntity, cancellationToken);
-            entity = typedEntity;
+            entity = Mapper.Map<TBenefit>(message);
+            await DbContext.AddAsync(entity, cancellationToken);
         }
         else
         {
@@ -64,20 +63,20 @@ public class BenefitConsumerServiceBase<TBenefit>(DbContext dbContext, IMapper m
             .ToListAsync(cancellationToken);
 
         var entitiesToInsert = message.Data.Where(x => !dbEntities.Exists(y => x.Id == y.Id));
-        // Mapping happens once, so the same instances are added at line 79 and returned at line
-        // 82. An Id that appears twice among new items yields two inserts with one key, and
+        // Mapping happens once, so the same instances are added by AddRangeAsync and returned
+        // below. An Id that appears twice among new items yields two inserts with one key, and
         // SaveChangesAsync fails.
         var typedEntitiesToInsert = Mapper.Map<IEnumerable<TBenefit>>(entitiesToInsert);
 
         List<TBenefit> updatedEntities = [];
-        // Lines 67 and 71 are lazy queries, re-evaluated against dbEntities each time they are
-        // enumerated. Except uses default equality on the message items and also drops duplicates,
-        // so a repeated Id is updated only once.
+        // entitiesToInsert and entitiesToUpdate are lazy queries, re-evaluated against dbEntities
+        // each time they are enumerated. Except uses default equality on the message items and also
+        // drops duplicates, so a repeated Id is updated only once.
         var entitiesToUpdate = message.Data.Except(entitiesToInsert);
         foreach (TData entityToUpdate in entitiesToUpdate)
         {
             // First cannot throw here, because every item in entitiesToUpdate matched a loaded
-            // entity in the filter at line 67.
+            // entity in the entitiesToInsert filter.
             var updatedEntity = dbEntities.First(s => s.Id == entityToUpdate.Id);
             Mapper.Map(entityToUpdate, updatedEntity);
             updatedEntities.Add(updatedEntity);
@@ -121,12 +120,11 @@ public class BenefitConsumerServiceBase<TBenefit>(DbContext dbContext, IMapper m
     /// <returns>Returns true if benefits are removed successfully.</returns>
     public virtual async Task<bool> RemoveRangeAsync(IEnumerable<Guid> ids, CancellationToken cancellationToken)
     {
-        var dbContext = DbContext;
         var entities = await DbContext.Set<TBenefit>()
             .WithSpecification(new BenefitByIdSpec(ids))
             .ToListAsync(cancellationToken);
         // An empty match list produces no deletes, and the method still returns true.
-        dbContext.RemoveRange(entities);
+        DbContext.RemoveRange(entities);
         await DbContext.SaveChangesAsync(cancellationToken);
         return true;
     }

@@ -85,11 +85,10 @@ public class CostCenterConsumerServiceBase<TCostCenter>(DbContext dbContext, IMa
 
     public virtual async Task<bool> RemoveRangeAsync(IEnumerable<Guid> ids, CancellationToken cancellationToken)
     {
-        var dbContext = DbContext;
         // Ids with no stored row are skipped, and the call still returns true.
         var entities = await DbContext.Set<TCostCenter>().WithSpecification(new CostCenterByIdSpec(ids)).ToListAsync(cancellationToken);
 
-        dbContext.RemoveRange(entities);
+        DbContext.RemoveRange(entities);
         await DbContext.SaveChangesAsync(cancellationToken);
 
         return true;

@@ -94,10 +94,9 @@ public class ParticipantConsumerServiceBase<TParticipant> : IParticipantConsumer
 
     public virtual async Task<bool> RemoveRangeAsync(IEnumerable<Guid> ids, CancellationToken cancellationToken)
     {
-        var dbEntityDbContext = DbContext;
         // Ids with no stored row are silently skipped.
         var dbEntities = await DbContext.Set<TParticipant>().WithSpecification(new ParticipantByIdSpec(ids)).ToListAsync(cancellationToken);
-        dbEntityDbContext.RemoveRange(dbEntities);
+        DbContext.RemoveRange(dbEntities);
 
         await DbContext.SaveChangesAsync(cancellationToken);
 

@@ -27,7 +27,7 @@ public class ContactGetAllIdsActivityBase<TContact> : ActivityBase<SagaState, Co
 
         // dbIds is a local list, so the Except/Contains runs over the local set of IDs; only local
         // IDs absent from the received list are selected for deletion.
-        var dataQueue = _dbContext
+        var query = _dbContext
             .Set<TContact>()
             .Where(x => dbIds
                 .Except(context.Message.Data)
@@ -35,9 +35,9 @@ public class ContactGetAllIdsActivityBase<TContact> : ActivityBase<SagaState, Co
 
         // RemoveRange enumerates the query, loading and tracking those contacts so
         // SaveChangesAsync can delete them.
-        _dbContext.RemoveRange(dataQueue);
+        _dbContext.RemoveRange(query);
 
-        var _ = await _dbContext.SaveChangesAsync(context.CancellationToken);
+        await _dbContext.SaveChangesAsync(context.CancellationToken);
         // Continues the saga only after the deletions are saved.
         await base.Execute(context, next);
     }
