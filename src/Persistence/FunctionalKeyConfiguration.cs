@@ -37,7 +37,7 @@ public abstract class FunctionalKeyConfiguration<TFunctionalKey> : IEntityTypeCo
         builder.HasKey(t => t.Id);
         // One row per operation and entity type, so each operation has at most one participant
         // counter and one privilege counter.
-        builder.HasIndex(t => new { EventId = t.OperationId, EntityType = t.EntityType }).IsUnique();
+        builder.HasIndex(t => new { t.OperationId, t.EntityType }).IsUnique();
 
         // The database fills the Id through uuid_generate_v4, which the uuid-ossp extension must
         // provide in PostgreSQL.

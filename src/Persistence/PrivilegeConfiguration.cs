@@ -9,7 +9,7 @@ namespace dalrimex.Participant.Core.Persistence
     public abstract partial class PrivilegeConfiguration
     {
         /// <summary>
-        /// Matches each character that the participant key check forbids. Replacing matches with ""
+        /// Matches each character that the privilege key check forbids. Replacing matches with ""
         /// turns "a b!c" into "abc".
         /// </summary>
         [GeneratedRegex("[^a-zA-Z0-9_\\-]", RegexOptions.Compiled)]

@@ -54,11 +54,9 @@ public class PrivilegeConsumerServiceBase<TPrivilege>
         // Message items whose Id has no row loaded above; these are the ones to insert. The query
         // is deferred, so it runs again each time it is enumerated.
         var newEntities = message.Data.Where(x => !dbEntities.Exists(y => x.Id == y.Id));
-        // Despite the name, failureEntities holds the newly added rights, which are returned first
-        // in the tuple.
-        var failureEntities = Mapper.Map<IEnumerable<TPrivilege>>(newEntities);
+        var addedEntities = Mapper.Map<IEnumerable<TPrivilege>>(newEntities);
 
-        var successEntities = new List<TPrivilege>();
+        var updatedEntities = new List<TPrivilege>();
         // Except compares the message items themselves, so what remains are the items whose Id
         // already has a row.
         foreach (var entityToUpdate in message.Data.Except(newEntities))
@@ -67,12 +65,12 @@ public class PrivilegeConsumerServiceBase<TPrivilege>
             // same Id.
             var existing = dbEntities.First(s => s.Id == entityToUpdate.Id);
             Mapper.Map(entityToUpdate, existing);
-            successEntities.Add(existing);
+            updatedEntities.Add(existing);
         }
         
-        await DbContext.AddRangeAsync(failureEntities, cancellationToken);
+        await DbContext.AddRangeAsync(addedEntities, cancellationToken);
         await DbContext.SaveChangesAsync(cancellationToken);
-        return (failureEntities, successEntities);
+        return (addedEntities, updatedEntities);
     }
 
     public virtual async Task<bool> RemoveAsync(Guid id, CancellationToken cancellationToken)
@@ -90,8 +88,8 @@ public class PrivilegeConsumerServiceBase<TPrivilege>
     public virtual async Task<bool> RemoveRangeAsync(IEnumerable<Guid> ids, CancellationToken cancellationToken)
     {
         // Ids with no row are skipped; an empty list still saves and returns true.
-        var dbEntity = await DbContext.Set<TPrivilege>().WithSpecification(new PrivilegeByIdSpec(ids)).ToListAsync(cancellationToken);
-        DbContext.RemoveRange(dbEntity);
+        var dbEntities = await DbContext.Set<TPrivilege>().WithSpecification(new PrivilegeByIdSpec(ids)).ToListAsync(cancellationToken);
+        DbContext.RemoveRange(dbEntities);
 
         await DbContext.SaveChangesAsync(cancellationToken);
         return true;
