@@ -36,7 +36,7 @@ public abstract class SearchFilterConfiguration<TSearchFilter> : IEntityTypeConf
     {
         builder.HasKey(t => t.Id);
         // A filter name can exist only once per scope within an event.
-        builder.HasIndex(t => new { EventId = t.EventId, Scope = t.Scope, Name = t.Name }).IsUnique();
+        builder.HasIndex(t => new { t.EventId, t.Scope, t.Name }).IsUnique();
 
         // The database fills the Id through uuid_generate_v4, which needs the uuid-ossp extension.
         builder.Property(t => t.Id)
